@@ -109,7 +109,7 @@ namespace Alvorio.Data
         {
             string connectionstring = "provider=microsoft.Jet.oledb.4.0;data source=";
 
-            connectionstring += "\"" + path;
+            connectionstring += "\"" + path + "\"";
             System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(connectionstring);
             try
             {
