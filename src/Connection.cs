@@ -64,9 +64,7 @@ namespace Alvorio.Data
         /// <returns></returns>
         public static Database GetDataBase(string _FilePath, string _PassWord, ProviderType _ProviderType = ProviderType.Sqlite)
         {
-            Database retDatabase = DatabaseFactory.CreateDatabase(GetConnectionString(_FilePath, _PassWord, _ProviderType), GetDBProviderFactory(_ProviderType));
-
-            return retDatabase;
+            return DatabaseFactory.CreateDatabase(GetConnectionString(_FilePath, _PassWord, _ProviderType), GetDBProviderFactory(_ProviderType));
         }
 
         /// <summary>
@@ -134,9 +132,7 @@ namespace Alvorio.Data
         /// <returns></returns>
         public static string GetConnectionString_Access2007(string filePath, string passWord = "")
         {
-            string retStr = String.Concat("Provider=Microsoft.ACE.OLEDB.12.0; Data Source=", filePath, "; Jet OLEDB:Database Password=", passWord, "");
-
-            return retStr;
+            return String.Concat("Provider=Microsoft.ACE.OLEDB.12.0; Data Source=", filePath, "; Jet OLEDB:Database Password=", passWord, "");
         }
 
         /// <summary>
