@@ -132,7 +132,7 @@ namespace Alvorio.Data
         /// <returns></returns>
         public static string GetConnectionString_Access2007(string filePath, string passWord = "")
         {
-            return String.Concat("Provider=Microsoft.ACE.OLEDB.12.0; Data Source=", filePath, "; Jet OLEDB:Database Password=", passWord, "");
+            return String.Concat("Provider=Microsoft.ACE.OLEDB.12.0; Data Source=", filePath, "; Jet OLEDB:Database Password=", passWord);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace Alvorio.Data
 
             if (!string.IsNullOrEmpty(passWord))
             {
-                retStr += "StatementCacheSize=1000;Cache Size=10000;Pooling=True;PRAGMA journal_mode=OFF;Journal Mode=Off;Password=" + passWord + "";
+                retStr += "StatementCacheSize=1000;Cache Size=10000;Pooling=True;PRAGMA journal_mode=OFF;Journal Mode=Off;Password=" + passWord;
             }
 
             return retStr;
